@@ -1015,3 +1015,9 @@ public class UndoModule
         Values = new int[18, 18];
     }
 }
+
+public enum MoveDir
+{
+    H,
+    V
+}
