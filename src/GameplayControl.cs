@@ -479,6 +479,7 @@ public class GameplayControl : MonoBehaviour
                         if ((b.transform.position.x - destin.x) > cellWidth / 2f)
                         {
                             destin.x = destin.x + cellWidth;
+                            b.x = (b.x + 1) % 18;
 
                             if (i == listBlockMove.Count - 1)
                             {
@@ -493,6 +494,7 @@ public class GameplayControl : MonoBehaviour
                         else if ((-b.transform.position.x + destin.x) > cellWidth / 2f)
                         {
                             destin.x = destin.x - cellWidth;
+                            b.x = (b.x + 17) % 18;
                             if (i == 0)
                             {
                                 Vector3 temp = b.transform.position;
@@ -510,6 +512,7 @@ public class GameplayControl : MonoBehaviour
                         if ((b.transform.position.y - destin.y) > cellHeight / 2f)
                         {
                             destin.y = destin.y + cellHeight;
+                            b.y = (b.y + 17) % 18;
 
                             if (i == listBlockMove.Count - 1)
                             {
@@ -524,6 +527,7 @@ public class GameplayControl : MonoBehaviour
                         else if ((-b.transform.position.y + destin.y) > cellHeight / 2f)
                         {
                             destin.y = destin.y - cellHeight;
+                            b.y = (b.y + 1) % 18;
                             if (i == 0)
                             {
                                 Vector3 temp = b.transform.position;
