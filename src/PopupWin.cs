@@ -43,9 +43,9 @@ public class PopupWin : MonoBehaviour {
 		AudioManager.instance.PlaySound(AudioClipType.SE_Enter);
 		GameManager.gameState = GameState.SELECT_LEVEL;
 		WindowManager.OpenWindow(WindowName.GW_SELECT_LEVEL);
-		// Opens the page that holds the highest unlocked level: levelMax 20 gives 20/16 = 1, the
-		// page for levels 17 to 32.
-		GW_SELECT_LEVEL.instance.levelPage = GameManager.dataSave.levelMax.GetValue()/16;
+		// Opens the page that holds the highest unlocked level: levelMax 20 gives (20-1)/16 = 1, the
+		// page for levels 17 to 32, and levelMax 16 gives page 0.
+		GW_SELECT_LEVEL.instance.levelPage = (GameManager.dataSave.levelMax.GetValue()-1)/16;
 		this.gameObject.SetActive(false);
 	}
 }
