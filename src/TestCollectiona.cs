@@ -18,8 +18,7 @@ public class TestCollectiona : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		if(Input.GetKeyDown(KeyCode.LeftArrow)) {
-			// Once all five are gone the queue is empty, and Dequeue then throws.
+		if(Input.GetKeyDown(KeyCode.LeftArrow) && queues.Count > 0) {
 			Block b = queues.Dequeue();
 			Destroy(b.gameObject);
 		}
