@@ -225,7 +225,7 @@ namespace UnityEngine {
 	[AttributeUsage(AttributeTargets.Field)]
 	public class SerializeField : Attribute { }
 
-	public enum KeyCode { LeftArrow, RightArrow, UpArrow, DownArrow, Space }
+	public enum KeyCode { LeftArrow, RightArrow }
 
 	// The host sets the pointer, and the button and key changes of the next frame.
 	public static class Input {
