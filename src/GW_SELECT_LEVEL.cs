@@ -40,10 +40,10 @@ public class GW_SELECT_LEVEL : MonoBehaviour {
 		if(AudioManager.instance.AS_MUSIC.clip != AudioManager.instance.GetAudioClip(AudioClipType.BGM_TItle)) {
 			AudioManager.instance.PlayMusic(AudioClipType.BGM_TItle);
 		}
+		GameManager.gameState = GameState.SELECT_LEVEL;
 		// On the first enable Start has not run yet and the list is null, so Start does the first
 		// paint instead.
 		if(instance != null && listLevelButtons != null) {
-			GameManager.gameState = GameState.SELECT_LEVEL;
 			for(int i=0;i<listLevelButtons.Count;i++) {
 				listLevelButtons[i].InitLevel();
 			}

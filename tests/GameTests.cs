@@ -75,7 +75,9 @@ public class GameTests {
 	[Fact]
 	public void MenuPlaysTitleMusicAndOpensLevelSelect() {
 		Assert.Contains("music BGM_TItle", Host.Screen());
-		Assert.Contains("shown: GW_SELECT_LEVEL\n", Run("click GW_MENU.Play"));
+		string screen = Run("click GW_MENU.Play");
+		Assert.Contains("state SELECT_LEVEL", screen);
+		Assert.Contains("shown: GW_SELECT_LEVEL\n", screen);
 	}
 
 	[Fact]
