@@ -357,6 +357,11 @@ public class GameplayControl : MonoBehaviour
                 Block b = listBlockMove[i];
                 b.offset = b.transform.position - mousePos;
             }
+
+            if (Input.GetMouseButtonUp(0))
+            {
+                isWaitingMove = false;
+            }
         }
 
         bool haveChange = false;

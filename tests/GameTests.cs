@@ -116,6 +116,8 @@ public class GameTests {
 	public void DragSlidesTheLineByWholeCellsAndKeepsTheTilesAlike() {
 		Play(3);
 		int[,] before = Board();
+		Assert.Contains("moves 0", Run("drag -2.5 1.5 0 0", "drag 20 1.5 3 0"));
+		Assert.Equal(before, Board());
 		string screen = Run("drag -2.5 1.5 2 0");
 		Assert.Contains("moves 1", screen);
 		Assert.Contains("SE_Move", screen);
