@@ -879,6 +879,7 @@ public class GameplayControl : MonoBehaviour
             }
 
             listUndo.Clear();
+            lastStepIsMove = false;
 
         }
         else
@@ -892,6 +893,7 @@ public class GameplayControl : MonoBehaviour
 
         if (hintCount < md.steps.Count)
         {
+            StopAllCoroutines();
             StartCoroutine(HintCoroutine(hintCount));
         }
     }

@@ -172,6 +172,10 @@ namespace UnityEngine {
 			if (r.Next()) Engine.routines.Add(r);
 		}
 
+		public void StopAllCoroutines() {
+			Engine.routines.RemoveAll(r => r.owner == this);
+		}
+
 		internal void Enable() {
 			if (!awoken) {
 				awoken = true;

@@ -193,6 +193,7 @@ public class GameTests {
 		Run(Drag(Stage(2).steps[0]), "wait 0.5");
 		Assert.Equal(-2.5f, dot.position.y);
 		Assert.InRange(dot.position.x, -2.5f, 2f);
+		Assert.DoesNotContain("error", Run("click GameplayControl.Hint", "click GameplayControl.Undo"));
 		Assert.Contains("state WIN", Run(Drag(Stage(2).steps[1])));
 	}
 
