@@ -75,7 +75,7 @@ public class GameplayControl : MonoBehaviour
         {
             for (int j = 0; j < col; j++)
             {
-                GameObject tempCell = Instantiate(
+                Instantiate(
                     prefap,
                     new Vector3(parrent.transform.position.x - col / 2f + cellWidth / 2 + i * cellWidth, parrent.transform.position.x - row / 2f + cellHeight / 2 + j * cellHeight, 0),
                     Quaternion.identity);
@@ -97,9 +97,7 @@ public class GameplayControl : MonoBehaviour
         Debug.Log("Path la : " + path);
         TextAsset json = Resources.Load<TextAsset>(path);
         Debug.Log("Text la : " + json.text);
-        StageModule _md = JsonUtility.FromJson<StageModule>(json.text);
-
-        return _md;
+        return JsonUtility.FromJson<StageModule>(json.text);
     }
 
     private void OnEnable()
@@ -466,7 +464,7 @@ public class GameplayControl : MonoBehaviour
                     });
                 }
 
-                UpdateBlockXY(listBlockMove, moveDir == MoveDir.H ? true : false);
+                UpdateBlockXY(listBlockMove, moveDir == MoveDir.H);
 
                 int COL = 18;
                 int ROW = 18;

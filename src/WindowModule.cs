@@ -2,7 +2,6 @@
  * Serializable pair of a window name and its scene object, so windows can be listed in the
  * Inspector.
  */
-using DG.Tweening;
 using UnityEngine;
 
 [System.Serializable]
